@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using TORVONO;
+using KHD;
 using DG.Tweening;
 using System.Collections.Generic;
 
