@@ -138,7 +138,6 @@ public class Proto : MonoBehaviour
         activeLevelSlider.value = 0;
         themeSlider.value = 0;
 
-        UpdateSlider(); //слайдер пересчитает настройки своих позиций
         UpdateAllParams(); //обновляем все слайдери и поля
         BackButton(); //сохраняем и выходим в игру
     }
