@@ -234,9 +234,9 @@ public class TutorialMazeController : MonoBehaviour
             }
 		}
 
-        // From here mazeMatrix holds the tutorial layout, not the generated one; getMazeMatrix
-        // returns this.
-        mazeMatrix = DataManager.TUTORIAL_MAZE_MATRIX;
+        // From here mazeMatrix holds a copy of the tutorial layout, not the generated one;
+        // getMazeMatrix returns this, and the opened exit and broken walls stay out of the layout.
+        mazeMatrix = (bool[,])DataManager.TUTORIAL_MAZE_MATRIX.Clone();
 
         //SET WALL SPRITES
         for (int i = 0; i < lines; ++i)
