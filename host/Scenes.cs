@@ -147,6 +147,7 @@ public static class Scenes
 
         GameObject actor = make("Actor");
         box(actor, 0.4f, ACTOR_LAYER);
+        actor.AddComponent(tutorial ? typeof(TutorialActorController) : typeof(ActorController));
         if (tutorial)
         {
             GameObject mainHint = make("MainHint", actor);
