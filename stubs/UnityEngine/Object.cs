@@ -150,11 +150,11 @@ namespace UnityEngine
         /// </summary>
         public T GetComponentInChildren<T>()
         {
+            T found = GetComponent<T>();
             if (!activeInHierarchy)
             {
                 return default;
             }
-            T found = GetComponent<T>();
             foreach (Transform child in transform.children)
             {
                 if (found != null)
