@@ -113,14 +113,7 @@ namespace UnityEngine
         /// <summary>
         /// The raw size times the object's scale, centred on it, whether shown or not.
         /// </summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Math.Abs(rawSize.x * scale.x), Math.Abs(rawSize.y * scale.y)));
-            }
-        }
+        public Bounds bounds => Bounds.scaledAround(transform, rawSize);
     }
 
     public class SpriteRenderer : Renderer
@@ -150,14 +143,7 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
 
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y)));
-            }
-        }
+        public override Bounds bounds => Bounds.scaledAround(transform, size);
     }
 
     public struct RaycastHit2D

@@ -115,6 +115,15 @@ namespace UnityEngine
             this.size = size;
         }
 
+        /// <summary>
+        /// A size times the object's scale, centred on the object.
+        /// </summary>
+        internal static Bounds scaledAround(Transform transform, Vector2 size)
+        {
+            Vector3 scale = transform.lossyScale;
+            return new Bounds(transform.position, new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y)));
+        }
+
         internal bool contains(Vector2 point) =>
             Math.Abs(point.x - center.x) <= size.x / 2 && Math.Abs(point.y - center.y) <= size.y / 2;
 
