@@ -162,7 +162,7 @@ public static class Scenes
         SpriteRenderer waterBar = renderer(make("WaterBar", null, 0, 4), 5.6f, 1f);
         GameObject countdown = make("Countdown");
         countdown.AddComponent<MeshRenderer>();
-        countdown.AddComponent<SkeletonAnimation>().skeletonDataAsset = skeleton(3, "animation");
+        countdown.AddComponent<SkeletonAnimation>().skeletonDataAsset = skeleton(tutorial ? TutorialGameController.GAME_START_DELAY : GameController.GAME_START_DELAY, "animation");
         wire(game, "actor", actor, "itemPrefab", item, "waterBar", waterBar, "tubes", renderer(make("Tubes")),
             "background", renderer(make("Background")), "sprites", sprites(3), "dangerLayer", mask(DANGER_LAYER),
             "itemLayer", mask(ITEM_LAYER), "finishLayer", mask(FINISH_LAYER), "actorLayer", mask(ACTOR_LAYER),

@@ -112,14 +112,16 @@ public class PlayTests : HostTest
     [Fact]
     public void swipesAlongTheMatrixReachTheMailboxAndTheHazardOnlyFollowsOpenSlots()
     {
+        // Past the last difficulty range: the fastest hazard, 1 s after the countdown.
         DataManager.Instance.isFirstStart = 0;
+        DataManager.Instance.activeLevel = 20;
         load("GameScene");
         MazeController maze = find<MazeController>("MazeController");
         bool[,] matrix = maze.getMazeMatrix();
         maze.getPointOnBoard(actor.position, out int line, out int raw);
         (int, int) entry = (line, raw);
         List<(int line, int raw)> way = findWay(matrix, entry, cell => cell.Item1 == -1);
-        run("wait 3");
+        run("wait " + GameController.GAME_START_DELAY);
         // The entrance above is walled in the matrix.
         Vector2 start = actor.position;
         run("swipe up", "wait 0.1");
@@ -156,7 +158,7 @@ public class PlayTests : HostTest
 
         run("wait 3");
         Assert.Equal("WinScene", scene);
-        Assert.Equal(1, DataManager.Instance.activeLevel);
+        Assert.Equal(21, DataManager.Instance.activeLevel);
     }
 
     /// <summary>
