@@ -17,8 +17,9 @@ public abstract class HostTest : IDisposable
     {
         File.Delete("playerprefs.txt");
         Console.SetOut(printed);
+        // Made anew from the cleared preferences when MainScene starts.
+        DataManager.Instance = null;
         Host.start(1);
-        DataManager.Instance = new DataManager();
     }
 
     public void Dispose()
