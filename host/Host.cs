@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Spine.Unity;
 using UmbraEvolution;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -94,14 +95,29 @@ public static class Host
                 frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Engine.FRAME_TIME));
                 break;
             case "type":
-                GameObject.Find(words[1]).GetComponentInChildren<InputField>().text = words[2];
+            case "slide":
+                GameObject target = GameObject.Find(words[1]);
+                InputField input = target?.GetComponentInChildren<InputField>();
+                Slider slider = target?.GetComponent<Slider>();
+                if (words[0] == "type" && input != null)
+                {
+                    input.text = words[2];
+                }
+                else if (words[0] == "slide" && slider != null)
+                {
+                    slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    Console.WriteLine("nothing here has " + (words[0] == "type" ? "an input field" : "a slider") + " at " + words[1]);
+                }
                 frames(1);
                 break;
             case "look":
                 look();
                 break;
             default:
-                Console.WriteLine("commands: click METHOD, swipe left|right|up|down, tap, back, wait SECONDS, type OBJECT TEXT, look");
+                Console.WriteLine("commands: click METHOD, swipe left|right|up|down, tap, back, wait SECONDS, type OBJECT TEXT, slide OBJECT VALUE, look");
                 break;
         }
     }
@@ -115,8 +131,10 @@ public static class Host
     }
 
     /// <summary>
-    /// The scene's name and active texts (with the x of each letter where a mesh effect moves
-    /// them); in a maze scene, the maze: # wall, . open, @ actor, * item, ~ hazard, M mailbox.
+    /// The scene's name; its active texts (with the x of each letter where a mesh effect moves
+    /// them), buttons (with their sprite, "(off)" while not interactable), input fields (under the
+    /// name of the object above them) and tutorial hints (with their animation); in a maze scene,
+    /// the maze: # wall, . open, @ actor, * item, ~ hazard, M mailbox.
     /// </summary>
     static void look()
     {
@@ -126,6 +144,22 @@ public static class Host
             string letters = text.GetComponent<BaseMeshEffect>() == null ? "" : " (letters at x "
                 + string.Join(" ", Enumerable.Range(0, text.mesh.Count / 6).Select(i => text.mesh[i * 6].position.x.ToString("0.##", CultureInfo.InvariantCulture))) + ")";
             Console.WriteLine(text.gameObject.name + ": " + text.text + letters);
+        }
+        foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+        {
+            Console.WriteLine(button.gameObject.name + ": " + button.GetComponent<Image>()?.sprite?.name + (button.interactable ? "" : " (off)"));
+        }
+        foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>())
+        {
+            Console.WriteLine((field.transform.parent ?? field.transform).gameObject.name + ": " + field.text);
+        }
+        foreach (string hint in new[] { "MainHint", "DoubleTapHint" })
+        {
+            SkeletonAnimation animation = GameObject.Find(hint)?.GetComponent<SkeletonAnimation>();
+            if (animation != null)
+            {
+                Console.WriteLine(hint + ": " + animation.AnimationName);
+            }
         }
         GameObject mazeObject = GameObject.Find("MazeController");
         MazeController maze = mazeObject?.GetComponent<MazeController>();
