@@ -70,8 +70,10 @@ public class TouchController : MonoBehaviour
             }
             if (isMouseInput)
             {
+                //допуск тапа 0.1 * orthographicSize в мировых единицах, переведенный в пиксели экрана (в единице Screen.height / (2 * orthographicSize) пикселей)
+                float tapTolerance = 0.1f * Camera.main.orthographicSize * Screen.height / (2 * Camera.main.orthographicSize);
                 //если дистанция свайпа мала, то определяем это как double tap
-                if (Mathf.Abs(firstPressPos.x - secondPressPos.x) <= 0.1 * Camera.main.orthographicSize && Mathf.Abs(firstPressPos.y - secondPressPos.y) <= 0.1 * Camera.main.orthographicSize)
+                if (Mathf.Abs(firstPressPos.x - secondPressPos.x) <= tapTolerance && Mathf.Abs(firstPressPos.y - secondPressPos.y) <= tapTolerance)
                     {
                         if (Time.time < doubleTapTime + 1.0f)
                         {

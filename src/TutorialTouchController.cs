@@ -70,10 +70,12 @@ public class TutorialTouchController : MonoBehaviour
 
             if (dragging)
             {
-                // A release within 0.1 * orthographicSize of the press on both axes is a tap; that
-                // is 0.5 for size 5.
-                if (Mathf.Abs(firstPressPos.x - secondPressPos.x) <= 0.1 * Camera.main.orthographicSize &&
-                Mathf.Abs(firstPressPos.y - secondPressPos.y) <= 0.1 * Camera.main.orthographicSize)
+                // A release within 0.1 * orthographicSize world units of the press on both axes is a
+                // tap. The presses are in screen pixels, Screen.height / (2 * orthographicSize) to a
+                // world unit: 96 pixels on a 1920 pixel high screen.
+                float tapTolerance = 0.1f * Camera.main.orthographicSize * Screen.height / (2 * Camera.main.orthographicSize);
+                if (Mathf.Abs(firstPressPos.x - secondPressPos.x) <= tapTolerance &&
+                Mathf.Abs(firstPressPos.y - secondPressPos.y) <= tapTolerance)
                 {
                     // A second tap within 1 s of the previous one sets the flag. Every tap
                     // restarts the window.

@@ -23,6 +23,17 @@ public class PlayTests : HostTest
         } while ((Vector2)actor.position != last && ++frames < 600);
     }
 
+    /// <summary>
+    /// A tap whose finger drifts two pixels that way between the press and the release.
+    /// </summary>
+    static void driftingTap(Vector2 way)
+    {
+        Engine.press(new Vector2(540, 960));
+        run("wait 0.04");
+        Engine.release(new Vector2(540, 960) + way * 2);
+        run("wait 0.07");
+    }
+
     [Fact]
     public void theTutorialsWayWinsAndKeepsTheItemLeft()
     {
@@ -34,7 +45,8 @@ public class PlayTests : HostTest
             walk(way);
         }
         Assert.NotNull(GameObject.Find("DoubleTapHint"));
-        run("tap", "tap");
+        driftingTap(Vector2.down);
+        driftingTap(Vector2.down);
         foreach (string way in new[] { "down", "left", "down" })
         {
             walk(way);
@@ -99,12 +111,20 @@ public class PlayTests : HostTest
     }
 
     [Fact]
-    public void anActorThatNeverMovesIsReachedByTheHazard()
+    public void anActorThatIsOnlyTappedNeverMovesAndIsReachedByTheHazard()
     {
         DataManager.Instance.isFirstStart = 0;
         DataManager.Instance.activeLevel = 3;
         load("GameScene");
-        run("wait 9");
+        run("wait " + GameController.GAME_START_DELAY);
+        Vector2 start = actor.position;
+        foreach (Vector2 way in new[] { Vector2.left, Vector2.right, Vector2.down })
+        {
+            driftingTap(way);
+        }
+        run("wait 0.5");
+        Assert.Equal(start, (Vector2)actor.position);
+        run("wait 8");
         Assert.Equal("DeadScene", scene);
         Assert.Equal(3, DataManager.Instance.bestScore);
     }
