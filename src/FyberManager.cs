@@ -9,6 +9,9 @@ public class FyberManager : MonoBehaviour
 	private Ad banner;
 
 	void Awake() {
+        // A manager made by a new load of its scene replaces the one kept from before.
+        if (Instance != null && Instance != this)
+            Destroy(Instance.gameObject);
         Instance = this;
         DontDestroyOnLoad(gameObject);
 		string appId = string.Empty;

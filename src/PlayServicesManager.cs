@@ -10,6 +10,10 @@ public class PlayServicesManager : MonoBehaviour
 
     void Awake()
     {
+        // A manager made by a new load of its scene replaces the one kept from before, whose
+        // leaderboard button went with that scene.
+        if (Instance != null && Instance != this)
+            Destroy(Instance.gameObject);
         DontDestroyOnLoad(gameObject);
         // Each new instance's Awake replaces Instance.
         Instance = this;
@@ -30,8 +34,8 @@ public class PlayServicesManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Prevents starting another sign-in while one is pending. After a failure the flag clears,
-        // so sign-in is retried on the next frame.
+        // Prevents starting another sign-in while one is pending. After a failure the flag stays
+        // set, so sign-in is asked for again only by the manager of the scene's next load.
         if (mWaitingForAuth)
         {
             return;
@@ -42,9 +46,9 @@ public class PlayServicesManager : MonoBehaviour
             mWaitingForAuth = true;
             Social.localUser.Authenticate(success =>
             {
-                mWaitingForAuth = false;
                 if (success)
                 {
+                    mWaitingForAuth = false;
                     leaderboardButton.interactable = true;
                 }
             });
