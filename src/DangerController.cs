@@ -73,7 +73,7 @@ public class DangerController : MonoBehaviour
         // Scales so the idle width spans two maze steps plus a small margin. For example, with a
         // 0.5 step, a measured width of 2 and an x scale of 1: 1 / 2 * 1 + 0.02 = 0.52.
         transform.localScale = (Vector2.one * newDangerScale) / idle.GetComponent<MeshRenderer>().bounds.size.x * transform.localScale.x  + new Vector2(0.02f, 0.02f);
-        int rnd = Random.Range(0, 3);
+        int rnd = Random.Range(0, 4);
         if (DataManager.Instance.theme == (int)ThemeType.A)
         {
             switch (rnd)
@@ -93,7 +93,7 @@ public class DangerController : MonoBehaviour
             }
         }else if (DataManager.Instance.theme == (int)ThemeType.B)
         {
-            // In theme B, rnd 0 gives idle_1 and 1 or 2 give idle_4, so idle_4 is twice as likely.
+            // In theme B, rnd 0 gives idle_1 and 1 to 3 give idle_4, so idle_4 is three times as likely.
             switch (rnd)
             {
                 case 0:

@@ -71,9 +71,9 @@ public class TutorialDangerController : MonoBehaviour {
         transform.localScale = Vector2.one * desiredSize / idle.GetComponent<MeshRenderer>().bounds.size.x *
                                transform.localScale.x + new Vector2(0.02f, 0.02f);
 
-        // Random.Range with int bounds excludes the upper bound, so randomHint is 0, 1 or 2. In
-        // theme 1 this makes idle_4 twice as likely as idle_1.
-        int randomHint = Random.Range(0, 3);
+        // Random.Range with int bounds excludes the upper bound, so randomHint is 0 to 3. In
+        // theme 1 this makes idle_4 three times as likely as idle_1.
+        int randomHint = Random.Range(0, 4);
         if (DataManager.Instance.theme == 0) {
             switch (randomHint) {
                 case 0:
