@@ -53,22 +53,28 @@ public class Proto : MonoBehaviour
 
     public void UpdateSlider() //метод для обновления значения слайдера согласно введеному в инпут значения
     {
-        dangerStartDelaySlider.value = float.Parse(dangerStartDelaySlider.GetComponentInChildren<InputField>().text);
-        dangerSpeedMinSlider.value = float.Parse(dangerSpeedMinSlider.GetComponentInChildren<InputField>().text);
-        actorSpeedMinSlider.value = float.Parse(actorSpeedMinSlider.GetComponentInChildren<InputField>().text);
-        dangerSpeedMaxSlider.value = float.Parse(dangerSpeedMaxSlider.GetComponentInChildren<InputField>().text);
-        actorSpeedMaxSlider.value = float.Parse(actorSpeedMaxSlider.GetComponentInChildren<InputField>().text);
-        difficulty1roomsSlider.value = float.Parse(difficulty1roomsSlider.GetComponentInChildren<InputField>().text);
-        difficulty2roomsSlider.value = float.Parse(difficulty2roomsSlider.GetComponentInChildren<InputField>().text);
-        difficulty3roomsSlider.value = float.Parse(difficulty3roomsSlider.GetComponentInChildren<InputField>().text);
-        controlToleranceSlider.value = float.Parse(controlToleranceSlider.GetComponentInChildren<InputField>().text);
-        mazeColCountSlider.value = float.Parse(mazeColCountSlider.GetComponentInChildren<InputField>().text);
-        activeLevelSlider.value = int.Parse(activeLevelSlider.GetComponentInChildren<InputField>().text);
+        dangerStartDelaySlider.value = parseInput(dangerStartDelaySlider);
+        dangerSpeedMinSlider.value = parseInput(dangerSpeedMinSlider);
+        actorSpeedMinSlider.value = parseInput(actorSpeedMinSlider);
+        dangerSpeedMaxSlider.value = parseInput(dangerSpeedMaxSlider);
+        actorSpeedMaxSlider.value = parseInput(actorSpeedMaxSlider);
+        difficulty1roomsSlider.value = parseInput(difficulty1roomsSlider);
+        difficulty2roomsSlider.value = parseInput(difficulty2roomsSlider);
+        difficulty3roomsSlider.value = parseInput(difficulty3roomsSlider);
+        controlToleranceSlider.value = parseInput(controlToleranceSlider);
+        mazeColCountSlider.value = parseInput(mazeColCountSlider);
+        activeLevelSlider.value = (int)parseInput(activeLevelSlider);
         //проверяем на нечетное число
-        if ((int.Parse(mazeColCountSlider.GetComponentInChildren<InputField>().text) % 2) == 0)
+        if (((int)parseInput(mazeColCountSlider) % 2) == 0)
             mazeColCountSlider.value -= 1;
 
         UpdateAllParams(); //перерисовываем
+    }
+
+    float parseInput(Slider slider) //число из инпута слайдера; если введено не число, то текущее значение слайдера
+    {
+        float value;
+        return float.TryParse(slider.GetComponentInChildren<InputField>().text, out value) ? value : slider.value;
     }
 
     public void UpdateAllParams() //метод обновляет все поля без перерасчетов
