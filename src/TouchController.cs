@@ -70,8 +70,8 @@ public class TouchController : MonoBehaviour
             }
             if (isMouseInput)
             {
-                //допуск тапа 0.1 * orthographicSize в мировых единицах, переведенный в пиксели экрана (в единице Screen.height / (2 * orthographicSize) пикселей)
-                float tapTolerance = 0.1f * Camera.main.orthographicSize * Screen.height / (2 * Camera.main.orthographicSize);
+                //допуск тапа 0.1 * orthographicSize в мировых единицах; экран высотой 2 * orthographicSize единиц, так что в пикселях это двадцатая часть Screen.height
+                float tapTolerance = Screen.height / 20f;
                 //если дистанция свайпа мала, то определяем это как double tap
                 if (Mathf.Abs(firstPressPos.x - secondPressPos.x) <= tapTolerance && Mathf.Abs(firstPressPos.y - secondPressPos.y) <= tapTolerance)
                     {

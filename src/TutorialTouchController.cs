@@ -71,9 +71,9 @@ public class TutorialTouchController : MonoBehaviour
             if (dragging)
             {
                 // A release within 0.1 * orthographicSize world units of the press on both axes is a
-                // tap. The presses are in screen pixels, Screen.height / (2 * orthographicSize) to a
-                // world unit: 96 pixels on a 1920 pixel high screen.
-                float tapTolerance = 0.1f * Camera.main.orthographicSize * Screen.height / (2 * Camera.main.orthographicSize);
+                // tap. The presses are in screen pixels and the screen is 2 * orthographicSize units
+                // high, so that is a twentieth of Screen.height: 96 pixels on a 1920 pixel screen.
+                float tapTolerance = Screen.height / 20f;
                 if (Mathf.Abs(firstPressPos.x - secondPressPos.x) <= tapTolerance &&
                 Mathf.Abs(firstPressPos.y - secondPressPos.y) <= tapTolerance)
                 {
