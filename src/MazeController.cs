@@ -50,7 +50,7 @@ public class MazeController : MonoBehaviour
 	public const int UPPER_RIGHT_EDGE_WALL = 12;
 	public const int LEFT_CROSS_WALL = 13;
 	public const int LOWER_CROSS_WALL = 14;
-	public const int CROSSROAD_WAL = 15;
+	public const int CROSSROAD_WALL = 15;
 
 	public GameObject mazeGeneratorObj;
 	private MazeGenerator mazeGenerator;
@@ -331,49 +331,49 @@ public class MazeController : MonoBehaviour
 
         switch (wallSpriteId)
         {
-            case 10:
+            case HORIZONTAL_WALL:
                 wallSprite = horizontalWall[UnityEngine.Random.Range(0, horizontalWall.Count)];
                 break;
-            case 5:
+            case VERTICAL_WALL:
                 wallSprite = verticalWall[UnityEngine.Random.Range(0, verticalWall.Count)];
                 break;
-            case 15:
+            case CROSSROAD_WALL:
                 wallSprite = crossroadWall[UnityEngine.Random.Range(0, crossroadWall.Count)];
                 break;
-            case 11:
+            case UPPER_CROSS_WALL:
                 wallSprite = upperCrossWall[UnityEngine.Random.Range(0, upperCrossWall.Count)];
                 break;
-            case 14:
+            case LOWER_CROSS_WALL:
                 wallSprite = lowerCrossWall[UnityEngine.Random.Range(0, lowerCrossWall.Count)];
                 break;
-            case 13:
+            case LEFT_CROSS_WALL:
                 wallSprite = leftCrossWall[UnityEngine.Random.Range(0, leftCrossWall.Count)];
                 break;
-            case 7:
+            case RIGHT_CROSS_WALL:
                 wallSprite = rightCrossWall[UnityEngine.Random.Range(0, rightCrossWall.Count)];
                 break;
-            case 4:
+            case UPPER_END_WALL:
                 wallSprite = upperEndWall[UnityEngine.Random.Range(0, upperEndWall.Count)];
                 break;
-            case 1:
+            case LOWER_END_WALL:
                 wallSprite = lowerEndWall[UnityEngine.Random.Range(0, lowerEndWall.Count)];
                 break;
-            case 2:
+            case LEFT_END_WALL:
                 wallSprite = leftEndWall[UnityEngine.Random.Range(0, leftEndWall.Count)];
                 break;
-            case 8:
+            case RIGHT_END_WALL:
                 wallSprite = rightEndWall[UnityEngine.Random.Range(0, rightEndWall.Count)];
                 break;
-            case 6:
+            case UPPER_LEFT_EDGE_WALL:
                 wallSprite = upperLeftEdgeWall[UnityEngine.Random.Range(0, upperLeftEdgeWall.Count)];
                 break;
-            case 12:
+            case UPPER_RIGHT_EDGE_WALL:
                 wallSprite = upperRightEdgeWall[UnityEngine.Random.Range(0, upperRightEdgeWall.Count)];
                 break;
-            case 3:
+            case LOWER_LEFT_EDGE_WALL:
                 wallSprite = lowerLeftEdgeWall[UnityEngine.Random.Range(0, lowerLeftEdgeWall.Count)];
                 break;
-            case 9:
+            case LOWER_RIGHT_EDGE_WALL:
                 wallSprite = lowerRightEdgeWall[UnityEngine.Random.Range(0, lowerRightEdgeWall.Count)];
                 break;
         }

@@ -62,7 +62,7 @@ public class TutorialMazeController : MonoBehaviour
     public const int UPPER_RIGHT_EDGE_WALL = 12;
     public const int LEFT_CROSS_WALL = 13;
     public const int LOWER_CROSS_WALL = 14;
-    public const int CROSSROAD_WAL = 15;
+    public const int CROSSROAD_WALL = 15;
 
 	public GameObject mazeGeneratorObj;
 	private MazeGenerator mazeGenerator;
@@ -94,9 +94,9 @@ public class TutorialMazeController : MonoBehaviour
         //INITIALIZE THE MAZE
         mazeGenerator = mazeGeneratorObj.GetComponent<MazeGenerator>();
 
-        // 13 columns (the value of LEFT_CROSS_WALL) by 19 rows. DataManager.TUTORIAL_MAZE_MATRIX
+        // 13 columns by 19 rows. DataManager.TUTORIAL_MAZE_MATRIX
         // is indexed up to these sizes below, so it must be at least this large.
-        mazeGenerator.mazeWidth = LEFT_CROSS_WALL;
+        mazeGenerator.mazeWidth = 13;
         mazeGenerator.mazeLength = 19;
 
         //GET TILE SIZE
@@ -485,49 +485,49 @@ public class TutorialMazeController : MonoBehaviour
 
 		switch(wallSpriteId)
 		{
-		case 10://HORIZONTAL_WALL
+		case HORIZONTAL_WALL:
 			newSprite = horizontalWall[Random.Range(0, horizontalWall.Count)];
 			break;
-		case 5: //VERTICAL_WALL 
+		case VERTICAL_WALL:
 			newSprite = verticalWall[Random.Range(0, verticalWall.Count)];
 			break;
-		case 15: //CROSSROAD_WALL
+		case CROSSROAD_WALL:
 			newSprite = crossroadWall[Random.Range(0, crossroadWall.Count)];
 			break;
-		case 11: //UPPER_CROSS_WALL
+		case UPPER_CROSS_WALL:
 			newSprite = upperCrossWall[Random.Range(0, upperCrossWall.Count)];
 			break;
-		case 14: //LOWER_CROSS_WALL
+		case LOWER_CROSS_WALL:
 			newSprite = lowerCrossWall[Random.Range(0, lowerCrossWall.Count)];
 			break;
-		case 13: //LEFT_CROSS_WALL
+		case LEFT_CROSS_WALL:
 			newSprite = leftCrossWall[Random.Range(0, leftCrossWall.Count)];
 			break;
-		case 7: //RIGHT_CROSS_WALL
+		case RIGHT_CROSS_WALL:
 			newSprite = rightCrossWall[Random.Range(0, rightCrossWall.Count)];
 			break;
-		case 4: //UPPER_END_WALL
+		case UPPER_END_WALL:
 			newSprite = upperEndWall[Random.Range(0, upperEndWall.Count)];
 			break;
-		case 1: //LOWER_END_WALL
+		case LOWER_END_WALL:
 			newSprite = lowerEndWall[Random.Range(0, lowerEndWall.Count)];
 			break;
-		case 2: //LEFT_END_WALL
+		case LEFT_END_WALL:
 			newSprite = leftEndWall[Random.Range(0, leftEndWall.Count)];
 			break;
-		case 8: //RIGHT_END_WALL
+		case RIGHT_END_WALL:
 			newSprite = rightEndWall[Random.Range(0, rightEndWall.Count)];
 			break;
-		case 6: //UPPER_LEFT_EDGE_WALL
+		case UPPER_LEFT_EDGE_WALL:
 			newSprite = upperLeftEdgeWall[Random.Range(0, upperLeftEdgeWall.Count)];
 			break;
-		case 12://UPPER_RIGHT_EDGE_WALL
+		case UPPER_RIGHT_EDGE_WALL:
 			newSprite = upperRightEdgeWall[Random.Range(0, upperRightEdgeWall.Count)];
 			break;
-		case 3: //LOWER_LEFT_EDGE_WALL
+		case LOWER_LEFT_EDGE_WALL:
 			newSprite = lowerLeftEdgeWall[Random.Range(0, lowerLeftEdgeWall.Count)];
 			break;
-		case 9://LOWER_RIGHT_EDGE_WALL
+		case LOWER_RIGHT_EDGE_WALL:
 			newSprite = lowerRightEdgeWall[Random.Range(0, lowerRightEdgeWall.Count)];
 			break;
 		default:
