@@ -24,7 +24,7 @@ public class FyberManager : MonoBehaviour
 		appId = "YOUR_FYBER_APP_ID";
 		securityToken = "YOUR_FYBER_SECURITY_TOKEN";
 #endif
-		var settings = Fyber
+		Fyber
 			.With(appId)
 			.WithSecurityToken(securityToken)
 			.Start();

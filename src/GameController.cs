@@ -163,7 +163,7 @@ public class GameController : MonoBehaviour
         mazeColCount = DIFFICULTY_MAZE_COLS[i];
 
         var maxLevelRange = DIFFICULTY_ROOMS[DIFFICULTY_ROOMS.Length - 1];
-        var percent = (float) Mathf.Min(maxLevelRange, activeLevel) / (float) maxLevelRange;
+        var percent = (float) Mathf.Min(maxLevelRange, activeLevel) / maxLevelRange;
 
         dangerSpeed = DataManager.Instance.dangerSpeedMin + DataManager.Instance.dangerSpeedMax * percent;
         actorSpeed = DataManager.Instance.actorSpeedMin + DataManager.Instance.actorSpeedMax * percent;

@@ -197,7 +197,7 @@ public class MazeController : MonoBehaviour
         Vector2 pos = new Vector2(mazeGenerator.mazePosition.x + mazeStep.x * center, mazeGenerator.mazePosition.y + mazeStep.y * mazeGenerator.mazeLength);
         GameObject.Find("Dangers").transform.position = pos;
         RaycastHit2D hit = Physics2D.Raycast(pos, Vector2.zero, 0, wallLayer);
-        if (hit && (bool)hit.collider) 
+        if (hit && hit.collider) 
         {
             hit.collider.GetComponent<SpriteRenderer>().color = Color.clear;
         }

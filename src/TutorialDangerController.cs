@@ -219,7 +219,7 @@ public class TutorialDangerController : MonoBehaviour {
             }
 
             // The clone gets its speed and angle before its own Start runs on a later frame.
-            var copyJunction = Instantiate(gameObject, checkVector, Quaternion.Euler(0f, 0f, 0f), transform.parent) as GameObject;
+            var copyJunction = Instantiate(gameObject, checkVector, Quaternion.Euler(0f, 0f, 0f), transform.parent);
             TutorialDangerController copyController = copyJunction.GetComponent<TutorialDangerController>();
             copyController.isInitialDanger = false;
             copyController.initDanger(gameController.getDangerSpeed(), copyAngle);

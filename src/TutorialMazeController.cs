@@ -326,7 +326,7 @@ public class TutorialMazeController : MonoBehaviour
 
         // A zero-length raycast is a point query for a wall collider at dangerPos; any hit is
         // hidden.
-        RaycastHit2D hit = Physics2D.Raycast(dangerPos, Vector2.zero, 0, (int)wallLayer);
+        RaycastHit2D hit = Physics2D.Raycast(dangerPos, Vector2.zero, 0, wallLayer);
         if (hit && hit.collider)
         {
             hit.collider.GetComponent<SpriteRenderer>().color = Color.clear;
@@ -335,7 +335,7 @@ public class TutorialMazeController : MonoBehaviour
         Sprite currentSprite;
         // The cells on either side of the entrance get end pieces, or corner pieces when a wall
         // continues in the row below.
-        if (mazeMatrix[(int)mazeGenerator.mazeLength - 2, center - 1] == true)
+        if (mazeMatrix[mazeGenerator.mazeLength - 2, center - 1] == true)
         {
             currentSprite = getRequiredWallSprite(UPPER_RIGHT_EDGE_WALL);
         }
@@ -343,10 +343,10 @@ public class TutorialMazeController : MonoBehaviour
         {
             currentSprite = getRequiredWallSprite(RIGHT_END_WALL);
         }
-        mazeGenerator.wallObjectsMatrix[(int)mazeGenerator.mazeLength - 1, center - 1].GetComponent<SpriteRenderer>().sprite = currentSprite;
+        mazeGenerator.wallObjectsMatrix[mazeGenerator.mazeLength - 1, center - 1].GetComponent<SpriteRenderer>().sprite = currentSprite;
 
         Sprite secondSprite;
-        if (mazeMatrix[(int)mazeGenerator.mazeLength - 2, center + 1] == true)
+        if (mazeMatrix[mazeGenerator.mazeLength - 2, center + 1] == true)
         {
             secondSprite = getRequiredWallSprite(UPPER_LEFT_EDGE_WALL);
         }
@@ -354,10 +354,10 @@ public class TutorialMazeController : MonoBehaviour
         {
             secondSprite = getRequiredWallSprite(LEFT_END_WALL);
         }
-        mazeGenerator.wallObjectsMatrix[(int)mazeGenerator.mazeLength - 1, center + 1].GetComponent<SpriteRenderer>().sprite = secondSprite;
+        mazeGenerator.wallObjectsMatrix[mazeGenerator.mazeLength - 1, center + 1].GetComponent<SpriteRenderer>().sprite = secondSprite;
 
         // Opens the entrance by disabling the top-row wall in the centre column.
-        mazeGenerator.wallObjectsMatrix[(int)mazeGenerator.mazeLength - 1, center].SetActive(false); //false
+        mazeGenerator.wallObjectsMatrix[mazeGenerator.mazeLength - 1, center].SetActive(false);
 
         // Invisible walls go left, above, right and diagonally below-left and below-right of the
         // hazard, so the only way out is straight down into the entrance.
@@ -446,7 +446,7 @@ public class TutorialMazeController : MonoBehaviour
         item.GetComponentInChildren<MeshRenderer>().sortingOrder = -itemPosY * HORIZONTAL_WALL - 1;
 
         // A random 0-1 s delay keeps the pickups from animating in step.
-        Sequence startAnim = DOTween.Sequence()
+        DOTween.Sequence()
             .AppendInterval(Random.Range(0f, 1f))
             .AppendCallback(() =>
             {
