@@ -18,7 +18,7 @@ public class ActorController : MonoBehaviour
     private Direction faceDirection = Direction.Start;
     // The cell the actor stands on or has just left.
     private int line;
-    private int raw;
+    private int column;
 
     void Start()
     {
@@ -39,7 +39,7 @@ public class ActorController : MonoBehaviour
         }
         if (moveDirection == Direction.Start)
         {
-            mazeController.getPointOnBoard(transform.position, out line, out raw);
+            mazeController.getPointOnBoard(transform.position, out line, out column);
         }
         if (gameController.getIsDoubleTapPerfomed())
         {
@@ -49,7 +49,7 @@ public class ActorController : MonoBehaviour
         if (moveDirection == Direction.Start)
         {
             // A closed way is dropped.
-            if (wantedDirection != Direction.Start && isOpen(line, raw, wantedDirection))
+            if (wantedDirection != Direction.Start && isOpen(line, column, wantedDirection))
             {
                 startMove(wantedDirection);
             }
@@ -60,29 +60,29 @@ public class ActorController : MonoBehaviour
         {
             // Turns back at once: the cell just left becomes the target.
             line += 2 * lineStep(moveDirection);
-            raw += 2 * rawStep(moveDirection);
+            column += 2 * columnStep(moveDirection);
             startMove(wantedDirection);
         }
-        else if (wantedDirection != Direction.Start && wantedDirection != moveDirection && isOpen(line, raw, wantedDirection)
-            && Vector2.Distance(transform.position, getCellCentre(line, raw)) <= gameController.getControlTolerance())
+        else if (wantedDirection != Direction.Start && wantedDirection != moveDirection && isOpen(line, column, wantedDirection)
+            && Vector2.Distance(transform.position, getCellCentre(line, column)) <= gameController.getControlTolerance())
         {
             // A turn asked for just after a crossing: back to its centre, then that way.
-            transform.position = getCellCentre(line, raw);
+            transform.position = getCellCentre(line, column);
             startMove(wantedDirection);
         }
 
-        Vector2 target = getCellCentre(line + 2 * lineStep(moveDirection), raw + 2 * rawStep(moveDirection));
+        Vector2 target = getCellCentre(line + 2 * lineStep(moveDirection), column + 2 * columnStep(moveDirection));
         float distance = gameController.getActorSpeed() * mazeController.getMazeStep().x * Time.deltaTime;
         transform.position = Vector2.MoveTowards(transform.position, target, distance);
         if ((Vector2)transform.position == target)
         {
             line += 2 * lineStep(moveDirection);
-            raw += 2 * rawStep(moveDirection);
-            if (wantedDirection != Direction.Start && isOpen(line, raw, wantedDirection))
+            column += 2 * columnStep(moveDirection);
+            if (wantedDirection != Direction.Start && isOpen(line, column, wantedDirection))
             {
                 startMove(wantedDirection);
             }
-            else if (!isOpen(line, raw, moveDirection))
+            else if (!isOpen(line, column, moveDirection))
             {
                 moveDirection = Direction.Start;
                 playClip(GameController.STOP_AUDIO_CLIP);
@@ -110,12 +110,12 @@ public class ActorController : MonoBehaviour
         }
         bool[,] mazeMatrix = mazeController.getMazeMatrix();
         int wallLine = line + 2 * lineStep(moveDirection) + lineStep(faceDirection);
-        int wallRaw = raw + 2 * rawStep(moveDirection) + rawStep(faceDirection);
-        if (wallLine > 0 && wallLine < mazeMatrix.GetLength(0) - 1 && wallRaw > 0 && wallRaw < mazeMatrix.GetLength(1) - 1
-            && mazeMatrix[wallLine, wallRaw])
+        int wallColumn = column + 2 * columnStep(moveDirection) + columnStep(faceDirection);
+        if (wallLine > 0 && wallLine < mazeMatrix.GetLength(0) - 1 && wallColumn > 0 && wallColumn < mazeMatrix.GetLength(1) - 1
+            && mazeMatrix[wallLine, wallColumn])
         {
-            mazeMatrix[wallLine, wallRaw] = false;
-            Destroy(mazeController.getMazeGenerator().wallObjectsMatrix[wallLine, wallRaw]);
+            mazeMatrix[wallLine, wallColumn] = false;
+            Destroy(mazeController.getMazeGenerator().wallObjectsMatrix[wallLine, wallColumn]);
             gameController.decrementItemCount();
         }
     }
@@ -124,18 +124,18 @@ public class ActorController : MonoBehaviour
     /// A way is open when the wall slot next to the cell that way is false in the matrix, or lies
     /// outside it (only the opened exit leads out).
     /// </summary>
-    private bool isOpen(int fromLine, int fromRaw, Direction direction)
+    private bool isOpen(int fromLine, int fromColumn, Direction direction)
     {
         bool[,] mazeMatrix = mazeController.getMazeMatrix();
         int slotLine = fromLine + lineStep(direction);
-        int slotRaw = fromRaw + rawStep(direction);
-        return slotLine < 0 || slotRaw < 0 || slotLine >= mazeMatrix.GetLength(0) || slotRaw >= mazeMatrix.GetLength(1)
-            || !mazeMatrix[slotLine, slotRaw];
+        int slotColumn = fromColumn + columnStep(direction);
+        return slotLine < 0 || slotColumn < 0 || slotLine >= mazeMatrix.GetLength(0) || slotColumn >= mazeMatrix.GetLength(1)
+            || !mazeMatrix[slotLine, slotColumn];
     }
 
-    private Vector2 getCellCentre(int cellLine, int cellRaw)
+    private Vector2 getCellCentre(int cellLine, int cellColumn)
     {
-        return mazeController.getMazeGenerator().mazePosition + new Vector2(cellRaw, cellLine) * mazeController.getMazeStep().x;
+        return mazeController.getMazeGenerator().mazePosition + new Vector2(cellColumn, cellLine) * mazeController.getMazeStep().x;
     }
 
     // Front is up the screen, one row higher.
@@ -144,7 +144,7 @@ public class ActorController : MonoBehaviour
         return direction == Direction.Front ? 1 : direction == Direction.Back ? -1 : 0;
     }
 
-    private static int rawStep(Direction direction)
+    private static int columnStep(Direction direction)
     {
         return direction == Direction.Right ? 1 : direction == Direction.Left ? -1 : 0;
     }

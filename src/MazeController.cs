@@ -392,15 +392,13 @@ public class MazeController : MonoBehaviour
     }
 
     /// <summary>
-    /// raw is the nearest column and line is the nearest row. For example, with mazePosition.x = -2
+    /// line is the nearest row and column the nearest column. For example, with mazePosition.x = -2
     /// and a step of 0.5, x = -0.9 gives 2.2, which rounds to 2. Results are not clamped to the
     /// maze bounds.
     /// </summary>
-    public void getPointOnBoard(Vector2 pointInWorld, out int line, out int raw)
+    public void getPointOnBoard(Vector2 pointInWorld, out int line, out int column)
     { 
-        float raw0 = ((pointInWorld.x - mazeGenerator.mazePosition.x) / mazeStep.x);
-        raw = (int)System.Math.Round((double)raw0, 0);
-        float line0 = ((pointInWorld.y - mazeGenerator.mazePosition.y) / mazeStep.y);
-        line = (int)System.Math.Round((double)line0, 0);
+        column = (int)System.Math.Round((pointInWorld.x - mazeGenerator.mazePosition.x) / mazeStep.x, 0);
+        line = (int)System.Math.Round((pointInWorld.y - mazeGenerator.mazePosition.y) / mazeStep.y, 0);
     }
 }

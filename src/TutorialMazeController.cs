@@ -135,13 +135,13 @@ public class TutorialMazeController : MonoBehaviour
         //COPY CURRENT MAZE WALLS TONORMAL BOOL
         mazeMatrix = new bool[mazeGenerator.latestMazeMap.mazeLength, mazeGenerator.latestMazeMap.mazeWidth];
         int lines = mazeGenerator.latestMazeMap.mazeLength;
-        int raws = mazeGenerator.latestMazeMap.mazeWidth;
+        int columns = mazeGenerator.latestMazeMap.mazeWidth;
         for (int i = 0; i < lines; ++i)
         {
-            for (int j = 0; j < raws; ++j)
+            for (int j = 0; j < columns; ++j)
             {
-                // The generated map is flat and row-major: cell (i, j) is at i * raws + j.
-                if (mazeGenerator.latestMazeMap.map[i * raws + j] == MazeMap.TileState.wall) 
+                // The generated map is flat and row-major: cell (i, j) is at i * columns + j.
+                if (mazeGenerator.latestMazeMap.map[i * columns + j] == MazeMap.TileState.wall) 
                 {
                     mazeMatrix[i, j] = true;
                 }
@@ -155,7 +155,7 @@ public class TutorialMazeController : MonoBehaviour
         //UPDATE CURRENT MAZE WALLS ON NORMAL BOOL
         for (int i = 0; i < lines; ++i) 
 		{
-			for (int j = 0; j < raws; ++j) 
+			for (int j = 0; j < columns; ++j) 
 			{
 
                 // Only cells where the generated maze and the tutorial layout differ are touched:
@@ -164,7 +164,7 @@ public class TutorialMazeController : MonoBehaviour
                 {
                     if (DataManager.TUTORIAL_MAZE_MATRIX[i, j] == false)
                     {
-                        if (j!= raws || i != lines)
+                        if (j!= columns || i != lines)
                         {
                             // The matrix slot keeps the reference to the destroyed object.
                             Destroy(mazeGenerator.wallObjectsMatrix[i, j]);
@@ -241,14 +241,14 @@ public class TutorialMazeController : MonoBehaviour
         //SET WALL SPRITES
         for (int i = 0; i < lines; ++i)
         {
-            for (int j = 0; j < raws; ++j)
+            for (int j = 0; j < columns; ++j)
             {
                 // Stays 0 for a wall with no wall neighbours, which getRequiredWallSprite maps to
                 // null.
                 int wallSpriteId = 0;
                 if (mazeMatrix[i ,j] == true)
                 {
-                    if (j + 1 < raws)
+                    if (j + 1 < columns)
                         if (mazeMatrix[i, j + 1] == true)
                             wallSpriteId += 2;
                     if (i + 1 < lines)
@@ -550,12 +550,9 @@ public class TutorialMazeController : MonoBehaviour
     /// gives column 3. Results are not clamped, so points off the maze give indices outside the
     /// matrix.
     /// </summary>
-    public void getPointOnBoard(Vector2 pointInWorld, out int line, out int raw)
+    public void getPointOnBoard(Vector2 pointInWorld, out int line, out int column)
     {
-        float rawf = (pointInWorld.x - mazeGenerator.mazePosition.x) / mazeStep.x;
-        raw = (int)System.Math.Round(rawf);
-
-        float linef = (pointInWorld.y - mazeGenerator.mazePosition.y) / mazeStep.y;
-        line = (int)System.Math.Round(linef);
+        column = (int)System.Math.Round((pointInWorld.x - mazeGenerator.mazePosition.x) / mazeStep.x);
+        line = (int)System.Math.Round((pointInWorld.y - mazeGenerator.mazePosition.y) / mazeStep.y);
     }
 }

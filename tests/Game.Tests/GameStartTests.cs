@@ -22,8 +22,8 @@ public class GameStartTests : HostTest
             Assert.Equal(2, items.Length);
             foreach (BoxCollider2D item in items)
             {
-                maze.getPointOnBoard(item.transform.position - new Vector3(0, 0.3f), out int line, out int raw);
-                Assert.True(line % 2 == 1 && raw % 2 == 1 && !matrix[line, raw]);
+                maze.getPointOnBoard(item.transform.position - new Vector3(0, 0.3f), out int line, out int column);
+                Assert.True(line % 2 == 1 && column % 2 == 1 && !matrix[line, column]);
             }
         }
     }

@@ -106,8 +106,8 @@ public class PlayTests : HostTest
         // Down, asked for just after leaving (17, 1) to the right.
         run("swipe right", "wait 0.1");
         walk("down");
-        maze.getPointOnBoard(actor.position, out int line, out int raw);
-        Assert.Equal((13, 1), (line, raw));
+        maze.getPointOnBoard(actor.position, out int line, out int column);
+        Assert.Equal((13, 1), (line, column));
     }
 
     [Fact]
@@ -138,9 +138,9 @@ public class PlayTests : HostTest
         load("GameScene");
         MazeController maze = find<MazeController>("MazeController");
         bool[,] matrix = maze.getMazeMatrix();
-        maze.getPointOnBoard(actor.position, out int line, out int raw);
-        (int, int) entry = (line, raw);
-        List<(int line, int raw)> way = findWay(matrix, entry, cell => cell.Item1 == -1);
+        maze.getPointOnBoard(actor.position, out int line, out int column);
+        (int, int) entry = (line, column);
+        List<(int line, int column)> way = findWay(matrix, entry, cell => cell.Item1 == -1);
         run("wait " + GameController.GAME_START_DELAY);
         // The entrance above is walled in the matrix.
         Vector2 start = actor.position;
@@ -149,10 +149,10 @@ public class PlayTests : HostTest
         string swiped = null;
         for (int i = 0; i + 1 < way.Count; i++)
         {
-            string next = way[i + 1].line > way[i].line ? "up" : way[i + 1].line < way[i].line ? "down" : way[i + 1].raw > way[i].raw ? "right" : "left";
+            string next = way[i + 1].line > way[i].line ? "up" : way[i + 1].line < way[i].line ? "down" : way[i + 1].column > way[i].column ? "right" : "left";
             if (next != swiped)
             {
-                Vector2 centre = maze.getMazeGenerator().mazePosition + new Vector2(way[i].raw, way[i].line) * maze.getMazeStep().x;
+                Vector2 centre = maze.getMazeGenerator().mazePosition + new Vector2(way[i].column, way[i].line) * maze.getMazeStep().x;
                 for (int frame = 0; frame < 300 && Vector2.Distance(actor.position, centre) >= maze.getMazeStep().x / 2; frame++)
                 {
                     run("wait 0.04");
@@ -167,10 +167,10 @@ public class PlayTests : HostTest
         var hazard = new HashSet<(int, int)>();
         foreach (DangerController danger in Object.FindObjectsOfType<DangerController>())
         {
-            maze.getPointOnBoard(danger.transform.position, out int dangerLine, out int dangerRaw);
+            maze.getPointOnBoard(danger.transform.position, out int dangerLine, out int dangerColumn);
             if (dangerLine < matrix.GetLength(0))
             {
-                hazard.Add((dangerLine, dangerRaw));
+                hazard.Add((dangerLine, dangerColumn));
             }
         }
         Assert.True(hazard.Count > 5);
@@ -185,29 +185,29 @@ public class PlayTests : HostTest
     /// Breadth first through open slots from the entry: the cells up to the first one found, or
     /// every cell reached when none is found. Only cells that pass the filter are entered.
     /// </summary>
-    static List<(int line, int raw)> findWay(bool[,] matrix, (int, int) entry, System.Func<(int, int), bool> found, System.Func<(int, int), bool> filter = null)
+    static List<(int line, int column)> findWay(bool[,] matrix, (int, int) entry, System.Func<(int, int), bool> found, System.Func<(int, int), bool> filter = null)
     {
         var from = new Dictionary<(int, int), (int, int)> { [entry] = entry };
         var queue = new Queue<(int, int)>(new[] { entry });
         while (queue.Count > 0)
         {
-            (int line, int raw) = queue.Dequeue();
-            if (found((line, raw)))
+            (int line, int column) = queue.Dequeue();
+            if (found((line, column)))
             {
-                var way = new List<(int, int)> { (line, raw) };
+                var way = new List<(int, int)> { (line, column) };
                 while (way[0] != entry)
                 {
                     way.Insert(0, from[way[0]]);
                 }
                 return way;
             }
-            foreach ((int dLine, int dRaw) in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) })
+            foreach ((int dLine, int dColumn) in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) })
             {
-                (int, int) next = (line + 2 * dLine, raw + 2 * dRaw);
-                bool open = line + dLine >= 0 && line + dLine < matrix.GetLength(0) && !matrix[line + dLine, raw + dRaw];
+                (int, int) next = (line + 2 * dLine, column + 2 * dColumn);
+                bool open = line + dLine >= 0 && line + dLine < matrix.GetLength(0) && !matrix[line + dLine, column + dColumn];
                 if (open && !from.ContainsKey(next) && (filter == null || filter(next)))
                 {
-                    from[next] = (line, raw);
+                    from[next] = (line, column);
                     queue.Enqueue(next);
                 }
             }
