@@ -197,14 +197,14 @@ public class DangerController : MonoBehaviour
         // The target cell is two steps away, and the wall slot between them is one step away. A
         // zero-direction raycast acts as a point test.
         Vector3 mazeStep = mazeController.getMazeStep();
-        Vector2 initialPositionFrame = transform.position;
-        initialPositionFrame.x = initialPositionFrame.x + mazeStep.x * 2 * copyDirection.x;
-        initialPositionFrame.y = initialPositionFrame.y + mazeStep.y * 2 * copyDirection.y;
-        Vector2 coolPositionFrame = transform.position;
-        coolPositionFrame.x = coolPositionFrame.x + mazeStep.x * copyDirection.x;
-        coolPositionFrame.y = coolPositionFrame.y + mazeStep.y * copyDirection.y;
-        RaycastHit2D firstHit = Physics2D.Raycast(initialPositionFrame, Vector2.zero, Mathf.Infinity, gameController.getDangerLayer());
-        RaycastHit2D secondHit = Physics2D.Raycast(coolPositionFrame, Vector2.zero, Mathf.Infinity, mazeController.getWallLayer());
+        Vector2 targetPosition = transform.position;
+        targetPosition.x = targetPosition.x + mazeStep.x * 2 * copyDirection.x;
+        targetPosition.y = targetPosition.y + mazeStep.y * 2 * copyDirection.y;
+        Vector2 wallPosition = transform.position;
+        wallPosition.x = wallPosition.x + mazeStep.x * copyDirection.x;
+        wallPosition.y = wallPosition.y + mazeStep.y * copyDirection.y;
+        RaycastHit2D firstHit = Physics2D.Raycast(targetPosition, Vector2.zero, Mathf.Infinity, gameController.getDangerLayer());
+        RaycastHit2D secondHit = Physics2D.Raycast(wallPosition, Vector2.zero, Mathf.Infinity, mazeController.getWallLayer());
         // Spreads only when the target holds no danger and no wall sits between.
         if (!firstHit && !secondHit)               
         {
@@ -222,7 +222,7 @@ public class DangerController : MonoBehaviour
                 angle = 0;
             }
             GameObject obj =
-                Instantiate(gameObject, initialPositionFrame, Quaternion.Euler(0, 0, 0), transform.parent);
+                Instantiate(gameObject, targetPosition, Quaternion.Euler(0, 0, 0), transform.parent);
             DangerController dangerToInit = obj.GetComponent<DangerController>();
             dangerToInit.isInitialDanger = false;
             dangerToInit.initDanger(gameController.getDangerSpeed(), angle);            

@@ -71,11 +71,11 @@ public class TutorialDangerController : MonoBehaviour {
         transform.localScale = Vector2.one * desiredSize / idle.GetComponent<MeshRenderer>().bounds.size.x *
                                transform.localScale.x + new Vector2(0.02f, 0.02f);
 
-        // Random.Range with int bounds excludes the upper bound, so randomHint is 0 to 3. In
+        // Random.Range with int bounds excludes the upper bound, so randomIdle is 0 to 3. In
         // theme 1 this makes idle_4 three times as likely as idle_1.
-        int randomHint = Random.Range(0, 4);
+        int randomIdle = Random.Range(0, 4);
         if (DataManager.Instance.theme == 0) {
-            switch (randomHint) {
+            switch (randomIdle) {
                 case 0:
                     idle.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "idle_1";
                     break;
@@ -92,7 +92,7 @@ public class TutorialDangerController : MonoBehaviour {
                     break;
             }
         } else if (DataManager.Instance.theme == 1) {
-            switch (randomHint) {
+            switch (randomIdle) {
                 case 0:
                     idle.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "idle_1";
                     break;
@@ -196,16 +196,16 @@ public class TutorialDangerController : MonoBehaviour {
     /// </summary>
     void tryToCopy(Vector2 copyDirection) {
         var step = mazeController.getMazeStep();
-        var checkVector = (Vector2)transform.position;
-        checkVector.x += step.x * 2f * copyDirection.x;
-        checkVector.y += step.y * 2f * copyDirection.y;
-        var checkVector1 = (Vector2)transform.position;
-        checkVector1.x += step.x * copyDirection.x;
-        checkVector1.y += step.y * copyDirection.y;
+        var targetPosition = (Vector2)transform.position;
+        targetPosition.x += step.x * 2f * copyDirection.x;
+        targetPosition.y += step.y * 2f * copyDirection.y;
+        var wallPosition = (Vector2)transform.position;
+        wallPosition.x += step.x * copyDirection.x;
+        wallPosition.y += step.y * copyDirection.y;
 
-        if (!Physics2D.Raycast(checkVector, Vector2.zero, float.PositiveInfinity,
+        if (!Physics2D.Raycast(targetPosition, Vector2.zero, float.PositiveInfinity,
             gameController.getDangerLayer())
-            && !Physics2D.Raycast(checkVector1, Vector2.zero, float.PositiveInfinity,
+            && !Physics2D.Raycast(wallPosition, Vector2.zero, float.PositiveInfinity,
             mazeController.getWallLayer())) {
             float copyAngle;
             if (copyDirection == Vector2.left) {
@@ -219,8 +219,8 @@ public class TutorialDangerController : MonoBehaviour {
             }
 
             // The clone gets its speed and angle before its own Start runs on a later frame.
-            var copyJunction = Instantiate(gameObject, checkVector, Quaternion.Euler(0f, 0f, 0f), transform.parent);
-            TutorialDangerController copyController = copyJunction.GetComponent<TutorialDangerController>();
+            var copyObject = Instantiate(gameObject, targetPosition, Quaternion.Euler(0f, 0f, 0f), transform.parent);
+            TutorialDangerController copyController = copyObject.GetComponent<TutorialDangerController>();
             copyController.isInitialDanger = false;
             copyController.initDanger(gameController.getDangerSpeed(), copyAngle);
         }
