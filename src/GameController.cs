@@ -89,17 +89,17 @@ public class GameController : MonoBehaviour
         DataManager.Instance.SaveParams();
         switch (DataManager.Instance.theme)
         {
-            case 0:
+            case (int)ThemeType.A:
                 background.sprite = sprites[0];
                 waterBar.enabled = true;
                 tubes.enabled = false;
                 break;
-            case 1:
+            case (int)ThemeType.B:
                 background.sprite = sprites[1];
                 waterBar.enabled = false;
                 tubes.enabled = false;
                 break;
-            case 2:
+            case (int)ThemeType.C:
                 background.sprite = sprites[2];
                 waterBar.enabled = false;
                 tubes.enabled = true;

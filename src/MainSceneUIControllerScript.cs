@@ -52,13 +52,13 @@ public class MainSceneUIControllerScript : MonoBehaviour
         // least three entries.
         switch (DataManager.Instance.theme)
         {
-            case 0:
+            case (int)ThemeType.A:
                 background.sprite = sprites[0];
                 break;
-            case 1:
+            case (int)ThemeType.B:
                 background.sprite = sprites[1];
                 break;
-            case 2:
+            case (int)ThemeType.C:
                 background.sprite = sprites[2];
                 break;
         }

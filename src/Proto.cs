@@ -97,13 +97,13 @@ public class Proto : MonoBehaviour
         //заполняем текст значения для темы
         switch ((int)themeSlider.value)
         {
-            case 0:
+            case (int)ThemeType.A:
                 themeSlider.GetComponentInChildren<Text>().text = "Water";
                 break;
-            case 1:
+            case (int)ThemeType.B:
                 themeSlider.GetComponentInChildren<Text>().text = "Snow";
                 break;
-            case 2:
+            case (int)ThemeType.C:
                 themeSlider.GetComponentInChildren<Text>().text = "Asphalt";
                 break;
         }

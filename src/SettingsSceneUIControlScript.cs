@@ -26,13 +26,13 @@ public class SettingsSceneUIControlScript : MonoBehaviour
 		//меняем задник
 		switch (DataManager.Instance.theme)
 		{
-			case 0:
+			case (int)ThemeType.A:
 				background.sprite = sprites[0]; //первый спрайт для первой темы
 				break;
-			case 1:
+			case (int)ThemeType.B:
 				background.sprite = sprites[1]; //второй спрайт для второй темы
 				break;
-			case 2:
+			case (int)ThemeType.C:
 				background.sprite = sprites[2]; //третий спрайт для третьей темы
 				break;
 		}

@@ -33,22 +33,22 @@ public class TutorialDangerController : MonoBehaviour {
             asphaltObj.GetComponent<MeshRenderer>().enabled = true;
         }
 
-        // Themes 0 and 1 use Spine skeletons picked by index from animations, so that list needs
-        // at least two entries. Theme 2 keeps asphalt and hole instead of the wave and idle.
+        // Themes A and B use Spine skeletons picked by index from animations, so that list needs
+        // at least two entries. Theme C keeps asphalt and hole instead of the wave and idle.
         switch (DataManager.Instance.theme) {
-            case 0:
+            case (int)ThemeType.A:
                 asphaltObj.SetActive(false);
                 hole.SetActive(false);
                 waveObj.GetComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = animations[0];
                 idle.GetComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = animations[0];
                 break;
-            case 1:
+            case (int)ThemeType.B:
                 asphaltObj.SetActive(false);
                 hole.SetActive(false);
                 waveObj.GetComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = animations[1];
                 idle.GetComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = animations[1];
                 break;
-            case 2:
+            case (int)ThemeType.C:
                 waveObj.SetActive(false);
                 idle.SetActive(false);
                 break;
@@ -72,9 +72,9 @@ public class TutorialDangerController : MonoBehaviour {
                                transform.localScale.x + new Vector2(0.02f, 0.02f);
 
         // Random.Range with int bounds excludes the upper bound, so randomIdle is 0 to 3. In
-        // theme 1 this makes idle_4 three times as likely as idle_1.
+        // theme B this makes idle_4 three times as likely as idle_1.
         int randomIdle = Random.Range(0, 4);
-        if (DataManager.Instance.theme == 0) {
+        if (DataManager.Instance.theme == (int)ThemeType.A) {
             switch (randomIdle) {
                 case 0:
                     idle.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "idle_1";
@@ -91,7 +91,7 @@ public class TutorialDangerController : MonoBehaviour {
                 default:
                     break;
             }
-        } else if (DataManager.Instance.theme == 1) {
+        } else if (DataManager.Instance.theme == (int)ThemeType.B) {
             switch (randomIdle) {
                 case 0:
                     idle.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "idle_1";
@@ -100,7 +100,7 @@ public class TutorialDangerController : MonoBehaviour {
                     idle.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "idle_4";
                     break;
             }
-        } else if (DataManager.Instance.theme == 2) {
+        } else if (DataManager.Instance.theme == (int)ThemeType.C) {
 
         }
 
@@ -136,7 +136,7 @@ public class TutorialDangerController : MonoBehaviour {
             } else {
                 dangerWave.transform.rotation = Quaternion.Euler(0f, 0f, angle);
 
-                if (DataManager.Instance.theme != 2) {
+                if (DataManager.Instance.theme != (int)ThemeType.C) {
                     waveObj.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName = "Fill_1";
                 }
 
@@ -160,7 +160,7 @@ public class TutorialDangerController : MonoBehaviour {
                             // Destroy is deferred to the end of the frame, so waveObj can still be
                             // used just below.
                             Destroy(waveObj);
-                            if (DataManager.Instance.theme != 2) {
+                            if (DataManager.Instance.theme != (int)ThemeType.C) {
                                 idle.GetComponent<MeshRenderer>().enabled = true;
                             }
 
