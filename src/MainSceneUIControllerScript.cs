@@ -82,8 +82,8 @@ public class MainSceneUIControllerScript : MonoBehaviour
 
         // Waits for the click clip to finish before acting, so the sound is heard before the scene
         // changes. buttonsAudioSource.clip must be set.
-        Sequence doNothingSequence = DOTween.Sequence();
-        doNothingSequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
+        Sequence sequence = DOTween.Sequence();
+        sequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
         {
             // A value of 0 means the tutorial has already been seen.
             if (DataManager.Instance.isFirstStart == 0)
@@ -101,8 +101,8 @@ public class MainSceneUIControllerScript : MonoBehaviour
     {
         buttonsAudioSource.Play();
 
-        Sequence doNothingSequence = DOTween.Sequence();
-        doNothingSequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
+        Sequence sequence = DOTween.Sequence();
+        sequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
         {
             Social.ShowLeaderboardUI();
         });
@@ -112,8 +112,8 @@ public class MainSceneUIControllerScript : MonoBehaviour
     {
         buttonsAudioSource.Play();
 
-        Sequence doNothingSequence = DOTween.Sequence();
-        doNothingSequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
+        Sequence sequence = DOTween.Sequence();
+        sequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
         {
             Application.OpenURL("market://details?id=com.example.mailpigeon");
         });
@@ -123,8 +123,8 @@ public class MainSceneUIControllerScript : MonoBehaviour
     {
         buttonsAudioSource.Play();
 
-        Sequence doNothingSequence = DOTween.Sequence();
-        doNothingSequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
+        Sequence sequence = DOTween.Sequence();
+        sequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
         {
             SceneManager.LoadScene("SettingsScene");
         });
@@ -137,8 +137,8 @@ public class MainSceneUIControllerScript : MonoBehaviour
     {
         buttonsAudioSource.Play();
 
-        Sequence doNothingSequence = DOTween.Sequence();
-        doNothingSequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
+        Sequence sequence = DOTween.Sequence();
+        sequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
         {
             Application.Quit();
         });
@@ -147,10 +147,10 @@ public class MainSceneUIControllerScript : MonoBehaviour
     public void onMuteButton()
     {
         buttonsAudioSource.Play();
-        Sequence doNothingSequence = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
         // Each click schedules its own toggle, so two taps within one clip length toggle twice.
         // The click itself plays at the volume in effect before the toggle.
-        doNothingSequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
+        sequence.AppendInterval(buttonsAudioSource.clip.length).AppendCallback(delegate ()
         {
             if (DataManager.Instance.isSoundOn == 1)
             {

@@ -29,7 +29,7 @@ public class TouchController : MonoBehaviour
         {
 
 
-            bool isMouseInput = false;
+            bool isReleased = false;
 
             //делаем снимок начальной позиции косания
             if (Input.GetMouseButtonDown(0))
@@ -41,7 +41,7 @@ public class TouchController : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 secondPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                isMouseInput = true;
+                isReleased = true;
 
 
             }
@@ -60,7 +60,7 @@ public class TouchController : MonoBehaviour
                 if (t.phase == TouchPhase.Ended)
                 {
                     secondPressPos = new Vector2(t.position.x, t.position.y);
-                    isMouseInput = true;
+                    isReleased = true;
 
 
                 }
@@ -68,7 +68,7 @@ public class TouchController : MonoBehaviour
 
 
             }
-            if (isMouseInput)
+            if (isReleased)
             {
                 //допуск тапа 0.1 * orthographicSize в мировых единицах; экран высотой 2 * orthographicSize единиц, так что в пикселях это двадцатая часть Screen.height
                 float tapTolerance = Screen.height / 20f;

@@ -300,7 +300,7 @@ public class TutorialMazeController : MonoBehaviour
         //INIT ACTOR
         updateActorStartPosition(center);
 
-        //COLLECT ITEM
+        //PLACE MAILBOX
         updateMailBoxStartPosition(center);
 
         // Two pickups, with count 0 and 1.
@@ -361,15 +361,15 @@ public class TutorialMazeController : MonoBehaviour
 
         // Invisible walls go left, above, right and diagonally below-left and below-right of the
         // hazard, so the only way out is straight down into the entrance.
-        GameObject testWall = Instantiate<GameObject>(wallPrefab, new Vector2(dangerPos.x - mazeStep.x, dangerPos.y), Quaternion.Euler(0, 0, 0));
-        testWall.GetComponent<SpriteRenderer>().color = Color.clear;
+        GameObject tempWall = Instantiate<GameObject>(wallPrefab, new Vector2(dangerPos.x - mazeStep.x, dangerPos.y), Quaternion.Euler(0, 0, 0));
+        tempWall.GetComponent<SpriteRenderer>().color = Color.clear;
 
-        // Clones of testWall keep its clear colour.
-        Instantiate<GameObject>(testWall, new Vector2(dangerPos.x, dangerPos.y + mazeStep.y), Quaternion.Euler(0, 0, 0));
-        Instantiate<GameObject>(testWall, new Vector2(dangerPos.x + mazeStep.x, dangerPos.y), Quaternion.Euler(0, 0, 0));
+        // Clones of tempWall keep its clear colour.
+        Instantiate<GameObject>(tempWall, new Vector2(dangerPos.x, dangerPos.y + mazeStep.y), Quaternion.Euler(0, 0, 0));
+        Instantiate<GameObject>(tempWall, new Vector2(dangerPos.x + mazeStep.x, dangerPos.y), Quaternion.Euler(0, 0, 0));
 
-        Instantiate<GameObject>(testWall, new Vector2(dangerPos.x - mazeStep.x, dangerPos.y - mazeStep.y), Quaternion.Euler(0, 0, 0));
-        Instantiate<GameObject>(testWall, new Vector2(dangerPos.x + mazeStep.x, dangerPos.y - mazeStep.y), Quaternion.Euler(0, 0, 0));
+        Instantiate<GameObject>(tempWall, new Vector2(dangerPos.x - mazeStep.x, dangerPos.y - mazeStep.y), Quaternion.Euler(0, 0, 0));
+        Instantiate<GameObject>(tempWall, new Vector2(dangerPos.x + mazeStep.x, dangerPos.y - mazeStep.y), Quaternion.Euler(0, 0, 0));
     }
     private void updateMailBoxStartPosition(int center)
     {
@@ -399,13 +399,13 @@ public class TutorialMazeController : MonoBehaviour
         // Marks the exit cell as open in the matrix returned by getMazeMatrix.
         mazeMatrix[0, center] = false;
 
-        float itemPosX = mazeGenerator.mazePosition.x + mazeStep.x * center;
+        float mailboxPosX = mazeGenerator.mazePosition.x + mazeStep.x * center;
         // One step below row 0, outside the grid.
-        float itemPosY = mazeGenerator.mazePosition.y - mazeStep.y;
-        Vector3 itemPos = new Vector3(itemPosX, itemPosY, 0);
+        float mailboxPosY = mazeGenerator.mazePosition.y - mazeStep.y;
+        Vector3 mailboxPos = new Vector3(mailboxPosX, mailboxPosY, 0);
 
         GameObject mailbox = GameObject.Find("Mailbox");
-        mailbox.transform.position = itemPos;
+        mailbox.transform.position = mailboxPos;
 
         // These offsets are fixed world units, except the 0.4-step lift; a step of 0.433 raises
         // the sprite by about 0.155.

@@ -37,7 +37,7 @@ public class TutorialTouchController : MonoBehaviour
         if(gameController.isGameStarted())
         {
             // True only in the frame a press is released.
-            bool dragging = false;
+            bool isReleased = false;
             //COMPUTER INPUT
             if (Input.GetMouseButtonDown(0))
             {
@@ -46,7 +46,7 @@ public class TutorialTouchController : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 secondPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                dragging = true;
+                isReleased = true;
             }
 
 
@@ -64,11 +64,11 @@ public class TutorialTouchController : MonoBehaviour
                 if (t.phase == TouchPhase.Ended)
                 {
                     secondPressPos = new Vector2(t.position.x, t.position.y);
-                    dragging = true;
+                    isReleased = true;
                 }
             }
 
-            if (dragging)
+            if (isReleased)
             {
                 // A release within 0.1 * orthographicSize world units of the press on both axes is a
                 // tap. The presses are in screen pixels and the screen is 2 * orthographicSize units
