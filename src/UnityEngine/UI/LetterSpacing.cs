@@ -127,9 +127,8 @@ namespace UnityEngine.UI
 		            idx++;
 		        }
 
-                {
-                    idx++;
-                }
+                // The line break has a quad of its own.
+                idx++;
 		        
 		    }
 		}
